@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class FireRotate : MonoBehaviour
+{
+	void Update ()
+    {
+        transform.rotation = Quaternion.LookRotation(Vector3.up, -transform.parent.forward);
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class InputConnection : MonoBehaviour
+{
+    public TrackPiece trackPiece;
+    public Transform turnPivot;        
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class TrackDestroyer : MonoBehaviour
+{
+    void OnTriggerEnter(Collider col)
+    {
+        Destroy(col.gameObject);
+        TrackGenerator.Instance.GenerateSections(1);
+    }
+}
