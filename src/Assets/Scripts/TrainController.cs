@@ -36,6 +36,7 @@ public class TrainController : MonoBehaviour
 
 	public void StartGame()
     {        
+        StartCoroutine(StartMoving(1f));
 	}
 
     IEnumerator StartMoving(float time)

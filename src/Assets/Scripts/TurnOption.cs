@@ -1,0 +1,6 @@
+public enum TurnOption
+{
+    Left,
+    Right,
+    Straight
+}
