@@ -49,9 +49,10 @@ public static class Program
             Host.SetKey(key, words[2] == "down");
         else if (words.Length == 2 && words[0] == "click" && int.TryParse(words[1], out number))
         {
-            if (number < 1 || number > Switches().Count)
+            List<TrackSwitch> switches = Switches();
+            if (number < 1 || number > switches.Count)
                 return "no switch " + number;
-            Switches()[number - 1].gameObject.SendMessage("OnMouseDown");
+            switches[number - 1].gameObject.SendMessage("OnMouseDown");
         }
         else if (words.Length == 2 && words[0] == "button")
         {

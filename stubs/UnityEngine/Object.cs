@@ -124,8 +124,9 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>() where T : Component
         {
             List<T> found = new List<T>();
-            if (GetComponent<T>() != null)
-                found.Add(GetComponent<T>());
+            T component = GetComponent<T>();
+            if (component != null)
+                found.Add(component);
             foreach (Transform child in transform.children)
                 found.AddRange(child.gameObject.GetComponentsInChildren<T>());
             return found.ToArray();
