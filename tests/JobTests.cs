@@ -68,6 +68,7 @@ public class JobTests
         Run("wait 0.6");
         Assert.False(GameStateManager.Instance.GetActionsLocked());
         Assert.Equal(0f, Alpha(States.StartScreen));
+        GameStateManager.Instance.GetMenu(States.Credits).myTweenOutSequence = null;
         Run("button back", "wait 1.1");
         Assert.Equal(1f, Alpha(States.StartScreen));
         Run("button play", "wait 0.6");

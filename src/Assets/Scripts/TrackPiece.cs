@@ -67,7 +67,7 @@ public class TrackPiece : MonoBehaviour
         if (currFrac < 0.5f)
         {
             pos = Vector3.Lerp( currPos, turnPivot.position, (speed*Time.fixedDeltaTime)/(turnPivot.position-currPos).magnitude);
-            frac = ((pos-inConnection.trackPiece.transform.position).magnitude/ (outConnection.turnPivot.position-inConnection.trackPiece.transform.position).magnitude)*0.5f;
+            frac = ((pos-inConnection.trackPiece.transform.position).magnitude/ (turnPivot.position-inConnection.trackPiece.transform.position).magnitude)*0.5f;
         }
         else
         {

@@ -151,7 +151,7 @@ using UnityEngine;
             MenuElement currMenu = GetMenu(GameState);
             MenuElement menuToOpen = GetMenu(menuSent);
 
-            currMenu.myTweenOutSequence.BeginSequence();
+            currMenu.Hide();
             if(currMenu.myMenuCamera)
             {
                 turningOffCam = currMenu.myMenuCamera;
