@@ -22,7 +22,6 @@ public class PlayerController : MonoBehaviour
     {
         if (GameManager.Instance.gameState == GameManager.GameState.Playing)
         {
-            float totalSpeed = 0f;
             for (int i = 0; i < trains.Count; i++)
             {
                 TrainController currTrain = trains[i];

@@ -11,8 +11,7 @@ public class TrackSwitch : MonoBehaviour
     {
         if (handle == null)
         {
-            Transform[] trans = gameObject.GetComponentsInChildren<Transform>();
-            foreach (Transform t in trans)
+            foreach (Transform t in gameObject.GetComponentsInChildren<Transform>())
             {
                 if (t.gameObject.name == "pCylinder2")
                     handle = t.gameObject;

@@ -39,7 +39,7 @@ public class TrainFollowCamera : MonoBehaviour
         {
             averagePos += tcart.transform.position;
         }
-        averagePos /= (float)trainCarts.Count;
+        averagePos /= trainCarts.Count;
 
         Vector3 actualOffset = new Vector3(averagePos.x, transform.position.y, averagePos.z - zOffset);
         Vector3 delta = actualOffset - transform.position;      
