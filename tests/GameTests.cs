@@ -6,9 +6,9 @@ using States = GameStateManager.GameStates;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-public class JobTests
+public class GameTests
 {
-    public JobTests()
+    public GameTests()
     {
         Time.timeScale = 1f;
         Host.running = true;
